@@ -156,7 +156,7 @@ namespace NetDiskPRJ.DAL
 			StringBuilder strSql = new StringBuilder();
 			foreach (NetDiskPRJ.Model.PrvUser model in AddPrvUser)
 			{
-				model.Fpassword = Common.MD5.MD5Encrypt(model.FLogID.ToLower() + "");
+				model.Fpassword = NetDiskPRJ.Common.MD5.MD5Encrypt(model.FLogID.ToLower() + "");
 
 				//1.增加
 				cmd1 = new CommandInfo();
