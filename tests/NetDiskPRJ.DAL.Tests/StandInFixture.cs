@@ -1,0 +1,57 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using NetDiskPRJ.DBUtility;
+using SqlServer;
+using Xunit;
+
+namespace NetDiskPRJ.DAL.Tests
+{
+    /// <summary>
+    /// Starts the SQL Server stand-in on a free port with a fresh database file and the schema,
+    /// and points the DAL at it. The tests that use it run one at a time.
+    /// </summary>
+    public sealed class StandInFixture : IDisposable
+    {
+        private readonly string dbFile = Path.Combine(Path.GetTempPath(), "netdiskprj-" + Guid.NewGuid().ToString("N") + ".db");
+        private readonly TdsServer server;
+
+        public StandInFixture()
+        {
+            server = new TdsServer(0, dbFile, Path.Combine(AppContext.BaseDirectory, "NetDiskPRJ.sql"));
+            Connect("NetDiskPRJ.Tests", "tests");
+        }
+
+        public string ConnectionString(string appName, string workstation)
+        {
+            return "Data Source=127.0.0.1," + server.Port + ";Initial Catalog=NetDiskPRJ;User ID=netdisk;Password=pw;Application Name=" + appName + ";Workstation ID=" + workstation;
+        }
+
+        public void Connect(string appName, string workstation)
+        {
+            new SysSetting().SetSqlConnectionString(ConnectionString(appName, workstation));
+        }
+
+        /// <summary>
+        /// Empties the tables, for a test that needs to see only its own rows.
+        /// </summary>
+        public void Clear(params string[] tables)
+        {
+            foreach (string table in tables)
+            {
+                DbHelperSQL.ExecuteSql("delete from " + table);
+            }
+        }
+
+        public void Dispose()
+        {
+            SqlConnection.ClearAllPools();
+            server.Dispose();
+        }
+    }
+
+    [CollectionDefinition("stand-in")]
+    public class StandInCollection : ICollectionFixture<StandInFixture>
+    {
+    }
+}
