@@ -67,13 +67,17 @@ namespace NetDiskPRJ.DAL.Tests
         }
 
         [Fact]
-        public void Add_WhoseUserExists_LeavesNoUnitBehind()
+        public void Add_ThatFails_LeavesNothingBehind()
         {
             entity.Add(NewUnit("E020"), new Model.PrvUser { FLogID = "dup", FUserName = "u", Fpassword = "p" });
 
             Assert.Throws<SqlException>(() => entity.Add(NewUnit("E021"), new Model.PrvUser { FLogID = "DUP", FUserName = "u", Fpassword = "p" }));
 
             Assert.False(entity.Exists("E021"));
+            Model.Entity noDate = NewUnit("E022");
+            noDate.FStartDate = null;
+            Assert.Contains("expects the parameter '@FStartDate'", Assert.Throws<SqlException>(() => entity.Add(noDate, new Model.PrvUser { FLogID = "u22", FUserName = "u", Fpassword = "p" })).Message);
+            Assert.False(new PrvUser().Exists("u22"));
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using NetDiskPRJ.DBUtility;
 using SqlServer;
 using Xunit;
@@ -41,6 +43,16 @@ namespace NetDiskPRJ.DAL.Tests
             {
                 DbHelperSQL.ExecuteSql("delete from " + table);
             }
+        }
+
+        /// <summary>
+        /// Inserts a reference row (one that the DAL reads but does not write) with plain parameterised SQL.
+        /// </summary>
+        public void Insert(string table, object row)
+        {
+            PropertyInfo[] columns = row.GetType().GetProperties();
+            DbHelperSQL.ExecuteSql("insert into " + table + " (" + string.Join(",", columns.Select(c => c.Name)) + ") values (" + string.Join(",", columns.Select(c => "@" + c.Name)) + ")",
+                columns.Select(c => new SqlParameter("@" + c.Name, c.GetValue(row))).ToArray());
         }
 
         public void Dispose()

@@ -47,10 +47,7 @@ namespace NetDiskPRJ.DAL.Tests
         public void GetListBySql_ReturnsTheRowsOfTheQuery()
         {
             db.Clear("t_SysParam");
-            Model.SysParam row = new Model.SysParam { FParamNo = "P1", FParamName = "名称", FValue = "v", FNote = "" };
-            DBUtility.DbHelperSQL.ExecuteSql("insert into t_SysParam(FParamNo,FParamName,FValue,FNote) values (@a,@b,@c,@d)",
-                new System.Data.SqlClient.SqlParameter("@a", row.FParamNo), new System.Data.SqlClient.SqlParameter("@b", row.FParamName),
-                new System.Data.SqlClient.SqlParameter("@c", row.FValue), new System.Data.SqlClient.SqlParameter("@d", row.FNote));
+            db.Insert("t_SysParam", new { FParamNo = "P1", FParamName = "名称", FValue = "v" });
 
             DataSet ds = new Common().getListBySql("select FParamNo, FParamName from t_SysParam where FValue = 'v'");
 
