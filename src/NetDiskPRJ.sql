@@ -148,3 +148,44 @@ CREATE TABLE t_SysParam (
     FValue nvarchar(255) NULL,
     FNote nvarchar(255) NULL
 );
+
+-- the tables that the KPI report (PrvUser.GetKPIReport) counts
+CREATE TABLE t_TaxPayer (
+    FTaxUnitCd nvarchar(16) NOT NULL PRIMARY KEY,
+    FInputUserName nvarchar(30) NULL,
+    FInputDate datetime NULL,
+    FUpdUserName nvarchar(30) NULL,
+    FUpdDate datetime NULL
+);
+
+CREATE TABLE t_Project (
+    FProjectID nvarchar(50) NOT NULL PRIMARY KEY,
+    FInputUserName nvarchar(30) NULL,
+    FInputDate datetime NULL,
+    FUpdUserName nvarchar(30) NULL,
+    FUpdDate datetime NULL
+);
+
+CREATE TABLE t_TaxPreForm (
+    FBillNo nvarchar(30) NOT NULL PRIMARY KEY,
+    FInputUserName nvarchar(30) NULL,
+    FInputDate datetime NULL
+);
+
+CREATE TABLE t_TaxForm (
+    FBillNo nvarchar(30) NOT NULL PRIMARY KEY,
+    FInvalidUserName nvarchar(30) NULL,
+    FInvalidDate datetime NULL,
+    FRedUserName nvarchar(30) NULL,
+    FRedDate datetime NULL
+);
+
+CREATE TABLE t_InvoiceForm (
+    FBillNo nvarchar(30) NOT NULL PRIMARY KEY,
+    FInputUserName nvarchar(30) NULL,
+    FInputDate datetime NULL,
+    FInvalidUserName nvarchar(30) NULL,
+    FInvalidDate datetime NULL,
+    FRedUserName nvarchar(30) NULL,
+    FRedDate datetime NULL
+);
