@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace NetDiskPRJ.DAL.Tests
@@ -53,6 +55,31 @@ namespace NetDiskPRJ.DAL.Tests
 
             Assert.Single(ds.Tables[0].Rows);
             Assert.Equal("名称", ds.Tables[0].Rows[0]["FParamName"]);
+        }
+    
+        [Fact]
+        public void OnlineUsers_AreTheOpenSessionsOfTheProgram()
+        {
+            db.Clear("t_PrvUser");
+            db.Insert("t_PrvUser", new { FLogID = "on1", FUserName = "一号", FLastLoginIPAddr = "10.0.0.1", FAppVersionNo = "1.0" });
+            db.Insert("t_PrvUser", new { FLogID = "on2", FUserName = "二号", FLastLoginIPAddr = "10.0.0.2", FAppVersionNo = "1.0" });
+            db.Connect("X", "on1");
+            setting.DBConnectTest();
+            db.Connect("X", "on2");
+
+            Assert.Equal(2, setting.GetOnlineCount("X"));
+            Assert.Equal(0, setting.GetOnlineCount("Y"));
+            DataTable list = setting.GetOnlineList("X", "netdisk").Tables[0];
+            Assert.Equal(new[] { "on1 一号 X", "on2 二号 X" }, list.Rows.Cast<DataRow>().Select(r => r["hostname"] + " " + r["FUserName"] + " " + r["program_name"]).OrderBy(s => s));
+            Assert.Empty(setting.GetOnlineList("X", "someone").Tables[0].Rows);
+
+            setting.CloseSqlConnection();
+            db.Connect("Y", "observer");
+            for (int i = 0; i < 50 && setting.GetOnlineCount("X") > 0; i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(0, setting.GetOnlineCount("X"));
         }
     }
 }
