@@ -76,7 +76,7 @@ namespace NetDiskPRJ.DAL
                     string quotedTable = QuoteName(tableName);
                     string tempTable = "[#" + tableName.Replace("]", "]]") + "]";
                     DataSet dsTmp = new DataSet();
-                    dsTmp.ReadXml(filePath + "\\" + tableXml, XmlReadMode.ReadSchema);
+                    dsTmp.ReadXml(System.IO.Path.Combine(filePath, tableXml), XmlReadMode.ReadSchema);
                     #endregion
 
                     #region 释放所有表的触发器
