@@ -27,7 +27,7 @@ namespace SqlServer
 
         public Session(string dbFile)
         {
-            connection = new SqliteConnection("Data Source=" + dbFile);
+            connection = new SqliteConnection("Data Source=" + dbFile + ";Pooling=False");
             connection.Open();
             db = connection.Handle;
             raw.sqlite3_busy_timeout(db, 30000);
@@ -313,8 +313,10 @@ namespace SqlServer
             }
         }
 
+        // sp_reset_connection: what the session left open goes
         public void ResetConnection()
         {
+            fmtOnly = false;
             if (InTransaction)
             {
                 Exec("ROLLBACK");
