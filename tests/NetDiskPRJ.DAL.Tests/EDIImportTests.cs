@@ -16,7 +16,6 @@ namespace NetDiskPRJ.DAL.Tests
         public EDIImportTests(StandInFixture db)
         {
             this.db = db;
-            db.Connect("NetDiskPRJ.Tests", "tests");
             db.Clear("t_SysParam", "t_SmallFundYearBal", "t_RptTemplate");
         }
 

@@ -14,7 +14,6 @@ namespace NetDiskPRJ.DAL.Tests
         public EntityTests(StandInFixture db)
         {
             this.db = db;
-            db.Connect("NetDiskPRJ.Tests", "tests");
             db.Clear("t_Entity", "t_PrvUser");
         }
 

@@ -14,7 +14,7 @@ namespace NetDiskPRJ.DAL.Tests
         public KPIReportTests(StandInFixture db)
         {
             this.db = db;
-            db.Connect("NetDiskPRJ.Tests", "tests");
+            db.Clear("t_TaxPayer", "t_Project", "t_TaxPreForm", "t_TaxForm", "t_InvoiceForm");
         }
 
         private static DateTime March(int day, int hour = 9)
@@ -32,7 +32,6 @@ namespace NetDiskPRJ.DAL.Tests
         [Fact]
         public void GetKPIReport_CountsPerUserWithinTheDates()
         {
-            db.Clear("t_TaxPayer", "t_Project", "t_TaxPreForm", "t_TaxForm", "t_InvoiceForm");
             db.Insert("t_TaxPayer", new { FTaxUnitCd = "T1", FInputUserName = "张三", FInputDate = March(5), FUpdUserName = "张三", FUpdDate = March(5) });
             db.Insert("t_TaxPayer", new { FTaxUnitCd = "T2", FInputUserName = "张三", FInputDate = March(10), FUpdUserName = "李四", FUpdDate = March(20) });
             db.Insert("t_TaxPayer", new { FTaxUnitCd = "T3", FInputUserName = "张三", FInputDate = March(-18), FUpdUserName = "张三", FUpdDate = March(33) });

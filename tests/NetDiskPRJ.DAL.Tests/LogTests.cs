@@ -10,7 +10,6 @@ namespace NetDiskPRJ.DAL.Tests
     {
         public LogTests(StandInFixture db)
         {
-            db.Connect("NetDiskPRJ.Tests", "tests");
             db.Clear("t_apslogrec", "t_InfoUpdateFieldLog");
         }
 

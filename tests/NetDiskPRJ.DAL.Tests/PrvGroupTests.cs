@@ -10,7 +10,6 @@ namespace NetDiskPRJ.DAL.Tests
     {
         public PrvGroupTests(StandInFixture db)
         {
-            db.Connect("NetDiskPRJ.Tests", "tests");
             db.Clear("t_PrvGroup", "t_PrvGrpMenu", "t_PrvUserGroup");
         }
 

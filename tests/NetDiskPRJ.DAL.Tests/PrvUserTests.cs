@@ -14,7 +14,6 @@ namespace NetDiskPRJ.DAL.Tests
 
         public PrvUserTests(StandInFixture db)
         {
-            db.Connect("NetDiskPRJ.Tests", "tests");
             db.Clear("t_PrvUser", "t_PrvUserGroup", "t_PrvAllowData");
         }
 

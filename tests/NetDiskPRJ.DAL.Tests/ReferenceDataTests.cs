@@ -13,7 +13,6 @@ namespace NetDiskPRJ.DAL.Tests
         public ReferenceDataTests(StandInFixture db)
         {
             this.db = db;
-            db.Connect("NetDiskPRJ.Tests", "tests");
             db.Clear("apscattbl", "apscatcol", "t_SysBillList", "t_SysParam", "t_SmallFundYearBal");
         }
 

@@ -12,7 +12,6 @@ namespace NetDiskPRJ.DAL.Tests
         public RptTemplateTests(StandInFixture db)
         {
             this.db = db;
-            db.Connect("NetDiskPRJ.Tests", "tests");
             db.Clear("t_RptTemplate", "t_RptTemplateClass");
             db.Insert("t_RptTemplateClass", new { FRptTemplateClassNo = "C1", FParentRptTemplateClassNo = "", FRptTemplateName = "申报表", FFlag = "1", FStdTemplateFileName = "std_sb.frx" });
         }

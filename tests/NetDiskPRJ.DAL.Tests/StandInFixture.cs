@@ -21,7 +21,6 @@ namespace NetDiskPRJ.DAL.Tests
         public StandInFixture()
         {
             server = new TdsServer(0, dbFile, Path.Combine(AppContext.BaseDirectory, "NetDiskPRJ.sql"));
-            Connect("NetDiskPRJ.Tests", "tests");
         }
 
         public string ConnectionString(string appName, string workstation)
@@ -35,10 +34,12 @@ namespace NetDiskPRJ.DAL.Tests
         }
 
         /// <summary>
-        /// Empties the tables, for a test that needs to see only its own rows.
+        /// Points the DAL at the stand-in as the tests' program and empties the tables,
+        /// for a test that needs to see only its own rows.
         /// </summary>
         public void Clear(params string[] tables)
         {
+            Connect("NetDiskPRJ.Tests", "tests");
             foreach (string table in tables)
             {
                 DbHelperSQL.ExecuteSql("delete from " + table);

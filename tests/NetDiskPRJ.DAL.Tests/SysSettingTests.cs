@@ -16,7 +16,7 @@ namespace NetDiskPRJ.DAL.Tests
         public SysSettingTests(StandInFixture db)
         {
             this.db = db;
-            db.Connect("NetDiskPRJ.Tests", "tests");
+            db.Clear();
         }
 
         [Fact]
