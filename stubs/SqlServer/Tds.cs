@@ -77,7 +77,8 @@ namespace SqlServer
     /// </summary>
     public sealed class Tds : BinaryWriter
     {
-        private static readonly Encoding Gbk = Encoding.GetEncoding(936);
+        // Chinese_PRC_CI_AS: LCID 0x0804, case-, kana- and width-insensitive; varchar is code page 936
+        public static readonly byte[] Collation = { 0x04, 0x08, 0xD0, 0x00, 0x00 };
 
         public Tds() : base(new MemoryStream(), Encoding.Unicode)
         {
@@ -144,7 +145,7 @@ namespace SqlServer
                 if (c.Type == Col.NVarChar)
                 {
                     Write((ushort)c.Size);
-                    Write(new byte[] { 0x04, 0x08, 0xD0, 0x00, 0x00 });
+                    Write(Collation);
                 }
                 else
                 {
@@ -268,7 +269,7 @@ namespace SqlServer
             if (c.Type == Col.NText || c.Type == Col.NVarChar || c.Type == Col.NChar || c.Type == Col.VarChar || c.Type == Col.Char)
             {
                 byte[] bytes = c.Plp ? ReadPlp(r) : ReadBytesOrNull(r, c.Type == Col.NText ? r.ReadInt32() : r.ReadUInt16());
-                Encoding encoding = c.Type == Col.VarChar || c.Type == Col.Char ? Gbk : Encoding.Unicode;
+                Encoding encoding = c.Type == Col.VarChar || c.Type == Col.Char ? Encoding.GetEncoding(936) : Encoding.Unicode;
                 return bytes == null ? null : encoding.GetString(bytes);
             }
             int length = r.ReadByte();

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -194,7 +195,7 @@ namespace SqlServer
             string database = text(68) == "" ? "NetDiskPRJ" : text(68);
             packetSize = BitConverter.ToInt32(data, 8);
             w.EnvChange(1, Tds.BVar(database), Tds.BVar("master"));
-            w.EnvChange(7, new byte[] { 5, 0x04, 0x08, 0xD0, 0x00, 0x00 }, new byte[] { 0 }); // Chinese_PRC_CI_AS
+            w.EnvChange(7, new byte[] { 5 }.Concat(Tds.Collation).ToArray(), new byte[] { 0 });
             w.EnvChange(4, Tds.BVar(packetSize.ToString()), Tds.BVar("4096"));
             w.Token(0xAD, t =>
             {
