@@ -31,7 +31,6 @@ namespace SqlServer
             connection.Open();
             db = connection.Handle;
             raw.sqlite3_busy_timeout(db, 30000);
-            Exec("PRAGMA journal_mode=WAL");
             connection.CreateFunction("getdate", () => DateTime.Now.ToString(Col.DateFormat));
             connection.CreateFunction("datediff", (string part, string start, string end) => DateDiff(part, start, end));
             connection.CreateFunction("tsql_add", (object a, object b) => Add(a, b));

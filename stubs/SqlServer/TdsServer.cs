@@ -30,6 +30,8 @@ namespace SqlServer
             bool isNew = !File.Exists(dbFile);
             using (Session schema = new Session(dbFile))
             {
+                // write-ahead log, so that sessions read while another writes; the file keeps the mode
+                schema.Run("PRAGMA journal_mode=WAL", new Dictionary<string, object>(), new Tds(), false);
                 if (isNew && schemaFile != null)
                 {
                     schema.Run(File.ReadAllText(schemaFile), new Dictionary<string, object>(), new Tds(), false);
