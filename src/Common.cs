@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Threading;
 using System.Text;
 using System.Data.SqlClient;
@@ -144,14 +145,15 @@ namespace NetDiskPRJ.DAL
                         cmdTmp.CommandTimeout = outTimes;
                         cmdTmp.ExecuteNonQuery();
 
-                        //插入数据
+                        //插入数据(按字段列表,IDENTITY_INSERT开启时须列出字段)
+                        string columns = string.Join(",", dsTmp.Tables[0].Columns.Cast<DataColumn>().Select(c => "[" + c.ColumnName.Replace("]", "]]") + "]"));
                         strSql = new StringBuilder();
                         if (identity == "on")
                         {
                             strSql.Append("set IDENTITY_INSERT " + quotedTable + " on;");
                         }
-                        strSql.Append(" INSERT  INTO  " + quotedTable);
-                        strSql.Append(" SELECT  * ");
+                        strSql.Append(" INSERT  INTO  " + quotedTable + " (" + columns + ")");
+                        strSql.Append(" SELECT  " + columns);
                         strSql.Append(" FROM    " + tempTable);
                         if (identity == "on")
                         {
@@ -193,6 +195,7 @@ namespace NetDiskPRJ.DAL
             {
                 //失败回滚
                 trans.Rollback();
+                throw;
             }
             finally
             {

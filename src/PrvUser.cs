@@ -375,8 +375,10 @@ namespace NetDiskPRJ.DAL
 			SqlParameter[] parameters = {
 					new SqlParameter("@BeginDate", SqlDbType.NVarChar,50),
 					new SqlParameter("@EndDate", SqlDbType.NVarChar,50)};
-			parameters[0].Value = beginDate ?? "";
-			parameters[1].Value = endDate ?? "";
+			beginDate = beginDate ?? "";
+			endDate = endDate ?? "";
+			parameters[0].Value = beginDate;
+			parameters[1].Value = endDate;
 
 			StringBuilder strSql=new StringBuilder();
 			strSql.Append("SELECT  ( CASE WHEN payerAdd.FInputUserName IS NOT NULL\r\n               THEN payerAdd.FInputUserName\r\n               WHEN payerEdit.FUpdUserName IS NOT NULL\r\n               THEN payerEdit.FUpdUserName\r\n               WHEN projectAdd.FInputUserName IS NOT NULL\r\n               THEN projectAdd.FInputUserName\r\n               WHEN projectEdit.FUpdUserName IS NOT NULL\r\n               THEN projectEdit.FUpdUserName\r\n               WHEN preFormInput.FInputUserName IS NOT NULL\r\n               THEN preFormInput.FInputUserName\r\n               WHEN preFormInvalid.FInvalidUserName IS NOT NULL\r\n               THEN preFormInvalid.FInvalidUserName\r\n               WHEN preFormRed.FRedUserName IS NOT NULL\r\n               THEN preFormRed.FRedUserName\r\n               WHEN InvoiceInput.FInputUserName IS NOT NULL\r\n               THEN InvoiceInput.FInputUserName\r\n               WHEN InvoiceInvalid.FInvalidUserName IS NOT NULL\r\n               THEN InvoiceInvalid.FInvalidUserName\r\n               WHEN InvoiceRed.FRedUserName IS NOT NULL\r\n               THEN InvoiceRed.FRedUserName\r\n            END ) AS FName ,\r\n            FTaxPayerInputCount ,\r\n            (FTaxPayerUpdateCount-FTaxPayerInputCount) AS FTaxPayerUpdateCount ,\r\n            FProjectInputCount ,\r\n            (FProjectUpdateCount-FProjectInputCount) AS FProjectUpdateCount,\r\n            FTaxPreFormInputCount ,\r\n            FTaxPreFormInvalidCount ,\r\n            FTaxPreFormRedCount ,\r\n            FInvoiceFormInputCount ,\r\n            FInvoiceFormInvalidCount ,\r\n            FInvoiceFormRedCount\r\n            FROM    (\r\n    --纳税人新增\r\n            ( SELECT  count(*) AS FTaxPayerInputCount ,\r\n            FInputUserName\r\n            FROM    dbo.t_TaxPayer WHERE 1=1 ");

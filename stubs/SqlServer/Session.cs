@@ -20,6 +20,7 @@ namespace SqlServer
         private readonly sqlite3 db;
         private bool fmtOnly;
         private string bulkTable;
+        private string identityInsertTable;
 
         public int Spid;
         public string HostName, LoginName, AppName, HostProcess, NetAddress;
@@ -57,6 +58,13 @@ namespace SqlServer
                 fmtOnly = fmt.Success ? fmt.Groups[1].Value.ToLowerInvariant() == "on" : fmtOnly;
                 Match bulk = Regex.Match(statement, @"^insert\s+bulk\s+(\S+)", Ci);
                 bulkTable = bulk.Success ? bulk.Groups[1].Value : bulkTable;
+                // SET IDENTITY_INSERT t ON: an insert into t must then name its columns
+                Match identity = Regex.Match(statement, @"^set\s+identity_insert\s+(\S+)\s+(on|off)$", Ci);
+                identityInsertTable = identity.Success ? (identity.Groups[2].Value.ToLowerInvariant() == "on" ? identity.Groups[1].Value : null) : identityInsertTable;
+                if (identityInsertTable != null && Regex.IsMatch(statement, @"^insert\s+into\s+" + Regex.Escape(identityInsertTable) + @"\s+(select|values)\b", Ci))
+                {
+                    throw new SqlFault(8101, "An explicit value for the identity column in table '" + identityInsertTable + "' can only be specified when a column list is used and IDENTITY_INSERT is ON.");
+                }
                 if (bulk.Success || Regex.IsMatch(statement, @"^(set\s|alter\s+table\s+\S+\s+(enable|disable)\s+trigger\s+all$)", Ci))
                 {
                     w.Done(done, 0x01, 0, 0);
@@ -316,6 +324,7 @@ namespace SqlServer
         public void ResetConnection()
         {
             fmtOnly = false;
+            identityInsertTable = null;
             if (InTransaction)
             {
                 Exec("ROLLBACK");

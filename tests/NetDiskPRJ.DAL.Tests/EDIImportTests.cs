@@ -74,7 +74,7 @@ namespace NetDiskPRJ.DAL.Tests
 
             string second = Directory.CreateTempSubdirectory().FullName;
             WriteFile(second, "t_SysParam", new object[] { "P2", "二", "changed", null });
-            new Common().UpdateByEDI(Tables("t_SysParam", "FParamNo", "", "", "t_NoFile", "", "", ""), second);
+            Assert.Throws<FileNotFoundException>(() => new Common().UpdateByEDI(Tables("t_SysParam", "FParamNo", "", "", "t_NoFile", "", "", ""), second));
 
             Assert.Equal("P1=新值;P2=kept;P3=added", Params());
         }

@@ -54,6 +54,9 @@ namespace NetDiskPRJ.DAL.Tests
             Dictionary<string, string> all = Report("", "");
             Assert.Equal("3,-1,,,,1,1,,,1", all["张三"]);
             Assert.Equal(",,1,0,,,,1,1,", all["李四"]);
+
+            Assert.Equal(fromMarch, Report("2026-03-01", null));
+            Assert.Equal(all, Report(null, null));
         }
     }
 }
