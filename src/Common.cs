@@ -146,7 +146,7 @@ namespace NetDiskPRJ.DAL
                         cmdTmp.ExecuteNonQuery();
 
                         //插入数据(按字段列表,IDENTITY_INSERT开启时须列出字段)
-                        string columns = string.Join(",", dsTmp.Tables[0].Columns.Cast<DataColumn>().Select(c => "[" + c.ColumnName.Replace("]", "]]") + "]"));
+                        string columns = string.Join(",", dsTmp.Tables[0].Columns.Cast<DataColumn>().Select(c => QuoteName(c.ColumnName)));
                         strSql = new StringBuilder();
                         if (identity == "on")
                         {
