@@ -48,8 +48,6 @@ namespace NetDiskPRJ.DAL
         public void UpdateByEDI(DataRow[] rows, string filePath, int outTimes = 0)
         {
             StringBuilder strSql = new StringBuilder();
-            CommandInfo cmd = new CommandInfo();
-            SqlParameter[] parameters = { };
             SqlConnection conn = new SqlConnection(DbHelperSQL.connectionString);
             conn.Open();
             SqlTransaction trans = conn.BeginTransaction();

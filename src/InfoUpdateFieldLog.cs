@@ -80,8 +80,7 @@ namespace NetDiskPRJ.DAL
             {
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    NetDiskPRJ.Model.InfoUpdateFieldLog model = new NetDiskPRJ.Model.InfoUpdateFieldLog();
-                    model = DataRowToModel(row);
+                    NetDiskPRJ.Model.InfoUpdateFieldLog model = DataRowToModel(row);
                     modelList.Add(model);
                 }
             }
@@ -106,8 +105,7 @@ namespace NetDiskPRJ.DAL
             {
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    NetDiskPRJ.Model.InfoUpdateFieldLog model = new NetDiskPRJ.Model.InfoUpdateFieldLog();
-                    model = DataRowToModel(row);
+                    NetDiskPRJ.Model.InfoUpdateFieldLog model = DataRowToModel(row);
                     modelList.Add(model);
                 }
             }

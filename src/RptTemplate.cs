@@ -158,7 +158,6 @@ namespace NetDiskPRJ.DAL
 					new SqlParameter("@FRptTemplateID", SqlDbType.Decimal)			};
             parameters[0].Value = FRptTemplateID;
 
-            NetDiskPRJ.Model.RptTemplate model = new NetDiskPRJ.Model.RptTemplate();
             DataSet ds = DbHelperSQL.Query(strSql.ToString(), parameters);
             if (ds.Tables[0].Rows.Count > 0)
             {
@@ -183,7 +182,6 @@ namespace NetDiskPRJ.DAL
 					new SqlParameter("@FRptTemplateID", SqlDbType.Decimal)			};
 			parameters[0].Value = FRptTemplateID;
 
-			NetDiskPRJ.Model.RptTemplate model=new NetDiskPRJ.Model.RptTemplate();
 			DataSet ds=DbHelperSQL.Query(strSql.ToString(),parameters);
 			if(ds.Tables[0].Rows.Count>0)
 			{
